@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb and the Access database engine, which run on Windows only.
-// SQLite (Microsoft.Data.Sqlite) does the work underneath: the connection string's Data Source is
-// a SQLite file, and parameters are bound by name, such as @Qty, which Access also accepts.
+// SQLite (Microsoft.Data.Sqlite) does the work underneath: the OLE DB keyword Provider is dropped,
+// Data Source names a SQLite file, and parameters are bound by name, such as @Qty, as Access allows.
 #region
 
 using System.Data.Common;
@@ -15,7 +15,7 @@ namespace System.Data.OleDb {
 
         public OleDbConnection(string connectionString) : base(connectionString) { }
 
-            public override string ConnectionString {
+        public override string ConnectionString {
             get => base.ConnectionString;
             set {
                 var builder = new DbConnectionStringBuilder { ConnectionString = value };
