@@ -26,9 +26,7 @@ namespace DAL.Access {
 
             try {
                 ret = new OleDbCommand(cmdText, (OleDbConnection) connection);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 // ret is still null when the constructor throws, so the null-conditional call
                 // guards the dispose.
                 ret?.Dispose();
@@ -50,9 +48,7 @@ namespace DAL.Access {
                 // The transaction must belong to the same connection for the command to execute
                 // inside it.
                 ret = new OleDbCommand(cmdText, (OleDbConnection) connection, (OleDbTransaction) transaction);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 ret?.Dispose();
 
                 throw new Exception(ex.Message);
@@ -68,9 +64,7 @@ namespace DAL.Access {
 
             try {
                 ret = new OleDbConnection(connectionString);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 ret?.Dispose();
 
                 throw new Exception(ex.Message);
@@ -86,9 +80,7 @@ namespace DAL.Access {
 
             try {
                 ret = new OleDbDataAdapter((OleDbCommand) selectCommand);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 throw new Exception(ex.Message);
             }
 
@@ -101,9 +93,7 @@ namespace DAL.Access {
 
             try {
                 ret = new OleDbDataAdapter(selectCommandText, (OleDbConnection) selectConnection);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 throw new Exception(ex.Message);
             }
 
@@ -116,9 +106,7 @@ namespace DAL.Access {
 
             try {
                 ret = new OleDbDataAdapter(selectCommandText, selectConnectionString);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 throw new Exception(ex.Message);
             }
 
@@ -130,9 +118,7 @@ namespace DAL.Access {
 
             try {
                 ret = dbCommand.ExecuteReader();
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 // The reader is checked for null before it is closed and disposed, because ret is
                 // still null whenever ExecuteReader itself throws.
                 if (ret != null) {
@@ -157,9 +143,7 @@ namespace DAL.Access {
                 // The behaviour flags are passed straight to the provider; CloseConnection ties
                 // the connection's lifetime to the returned reader.
                 ret = dbCommand.ExecuteReader(dbCommandBehavior);
-            } catch (OleDbException sqlex) {
-                var ex = sqlex;
-
+            } catch (OleDbException ex) {
                 if (ret != null) {
                     if (!ret.IsClosed) ret.Close();
 
